@@ -30,6 +30,11 @@ public class HolidayCalendarPlaceholderManager : DomainService
         return await _repository.CreateAsync(entity);
     }
 
+    public async Task<HolidayCalendarPlaceholderEntity> UpdateAsync(HolidayCalendarPlaceholderEntity entity)
+    {
+        return await _repository.UpdateAsync(entity);
+    }
+
     public async Task<List<HolidayCalendarPlaceholderEntity>> GetUnpublishedCalendarAsync()
     {
         return await _repository.GetUnpublishedCalendarAsync();

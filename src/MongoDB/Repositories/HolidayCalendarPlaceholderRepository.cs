@@ -27,11 +27,9 @@ public class HolidayCalendarPlaceholderRepository(IMongoDbContextProvider<ZWMong
         var collection = await GetCollectionAsync();
 
         var filter = Builders<HolidayCalendarPlaceholderEntity>.Filter.Eq(h => h.Id, entity.Id);
-        // The whole stored document is overwritten with the entity, so every field must already be
+        // The whole stored document is replaced with the entity, so every field must already be
         // set on the object passed in.
-        var update = Builders<HolidayCalendarPlaceholderEntity>.Update.Set(h => h, entity);
-
-        var updateResult = await collection.UpdateOneAsync(filter, update);
+        var updateResult = await collection.ReplaceOneAsync(filter, entity);
 
         // A replace that leaves the stored document unchanged has a modified count of 0, so an
         // identical update throws just like a missing id.

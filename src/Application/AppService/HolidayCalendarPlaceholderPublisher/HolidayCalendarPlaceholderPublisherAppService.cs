@@ -60,5 +60,35 @@ namespace ZENVELIX.Common.Placeholders.HolidayCalendar.Application.AppService.Ho
 
         }
 
+        /// <summary>
+        /// Update-then-publish, in the same order as create: replace the stored template, publish
+        /// the event, then mark as published.
+        /// </summary>
+        public async Task UpdateHolidayCalendarPlaceholderAndPublish(HolidayCalendarPlaceholderDto input)
+        {
+            if (input == null)
+            {
+                throw new ArgumentNullException(nameof(input));
+            }
+
+            var holidaycalendar = await _appService.UpdateAsync(input);
+
+            if (holidaycalendar != null)
+            {
+                await _holidayCalendarPlaceholderEventPublisherAppService.PublishUpdatedHolidayCalendarPlh(new UpdateHolidayCalendarPlaceholderEto
+                {
+                    HolidayCalendarPlaceholder = holidaycalendar
+                });
+
+                await _appService.UpdateCalendarAsPublishedAsync(holidaycalendar.Id);
+            }
+
+            else
+            {
+                throw new BusinessException();
+            }
+
+        }
+
     }
 }

@@ -31,6 +31,16 @@ namespace ZENVELIX.Common.Placeholders.HolidayCalendar.Application.AppService.Ho
         }
 
         /// <summary>
+        /// Replaces the stored template that has the DTO's Id and returns it as a DTO.
+        /// </summary>
+        public async Task<HolidayCalendarPlaceholderDto> UpdateAsync(HolidayCalendarPlaceholderDto entity)
+        {
+            var holidayCalendar = await _manager.UpdateAsync(ObjectMapper.Map<HolidayCalendarPlaceholderDto, HolidayCalendarPlaceholderEntity>(entity));
+
+            return ObjectMapper.Map<HolidayCalendarPlaceholderEntity, HolidayCalendarPlaceholderDto>(holidayCalendar);
+        }
+
+        /// <summary>
         /// Returns templates the manager reports as not yet published, mapped to DTOs. Returns an
         /// empty list when there are none.
         /// </summary>

@@ -13,6 +13,8 @@ namespace ZENVELIX.Common.Placeholders.HolidayCalendar.Application.Contracts.Hol
     {
         Task<HolidayCalendarPlaceholderDto> CreateAsync(HolidayCalendarPlaceholderDto entity);
 
+        Task<HolidayCalendarPlaceholderDto> UpdateAsync(HolidayCalendarPlaceholderDto entity);
+
         Task<List<HolidayCalendarPlaceholderDto>> GetUnpublishedCalendarAsync();
 
         Task<bool> UpdateCalendarAsPublishedAsync(Guid calendarId);
