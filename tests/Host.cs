@@ -27,8 +27,9 @@ public static class Host
         return application;
     }
 
-    public static IMongoCollection<BsonDocument> Stored(string database) => new MongoClient("mongodb://127.0.0.1:27017")
-        .GetDatabase(database).GetCollection<BsonDocument>("HolidayCalendarPlaceholderEntity");
+    /// <summary>The stored template documents, read back through the driver.</summary>
+    public static Task<List<BsonDocument>> StoredAsync(string database) => new MongoClient("mongodb://127.0.0.1:27017")
+        .GetDatabase(database).GetCollection<BsonDocument>("HolidayCalendarPlaceholderEntity").Find(FilterDefinition<BsonDocument>.Empty).ToListAsync();
 
     public static HolidayCalendarPlaceholderDto Template(Guid? tenantId, string title, bool isPublished = false) => new()
     {

@@ -5,8 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using MassTransit;
 using Microsoft.Extensions.DependencyInjection;
-using MongoDB.Bson;
-using MongoDB.Driver;
 using Volo.Abp;
 using Xunit;
 using ZENVELIX.Common.Placeholders.HolidayCalendar.Application.Contracts.HolidayCalendarPlaceholderPublisher;
@@ -81,10 +79,9 @@ public class MessagingTests(Services services) : IClassFixture<Services>
         await Sender.CreateHolidayCalendarPlaceholderAndPublish(Host.Template(null, "Created"));
 
         var received = await services.Received<HolidayCalendarPlaceholderCreateSubscribedEvent>("Created");
-        var sent = await Host.Stored(services.PublisherDatabase).Find(new BsonDocument("_id", new BsonBinaryData(received.Id, GuidRepresentation.Standard))).SingleAsync();
+        var sent = Assert.Single(await Host.StoredAsync(services.PublisherDatabase), d => d["_id"].AsGuid == received.Id);
         Assert.True(sent["IsPublished"].AsBoolean);
-        var copies = await Host.Stored(services.SubscriberDatabase).Find(FilterDefinition<BsonDocument>.Empty).ToListAsync();
-        var copy = Assert.Single(copies, c => c["Title"]["en"]["Name"] == "Created");
+        var copy = Assert.Single(await Host.StoredAsync(services.SubscriberDatabase), c => c["Title"]["en"]["Name"] == "Created");
         Assert.NotEqual(received.Id, copy["_id"].AsGuid);
         Assert.Equal("New Year", copy["YearlyHolidays"][0]["Name"].AsString);
     }
@@ -100,7 +97,7 @@ public class MessagingTests(Services services) : IClassFixture<Services>
 
         var received = await services.Received<HolidayCalendarPlaceholderUpdateSubscribedEvent>("Renamed");
         Assert.Equal(template.Id, received.Id);
-        var sent = await Host.Stored(services.PublisherDatabase).Find(new BsonDocument("_id", new BsonBinaryData(template.Id, GuidRepresentation.Standard))).SingleAsync();
+        var sent = Assert.Single(await Host.StoredAsync(services.PublisherDatabase), d => d["_id"].AsGuid == template.Id);
         Assert.Equal("Renamed", sent["Title"]["en"]["Name"].AsString);
         Assert.True(sent["IsPublished"].AsBoolean);
     }
@@ -108,14 +105,14 @@ public class MessagingTests(Services services) : IClassFixture<Services>
     [Fact]
     public async Task A_null_template_throws_and_nothing_is_stored_or_sent()
     {
-        var stored = (await Host.Stored(services.PublisherDatabase).Find(FilterDefinition<BsonDocument>.Empty).ToListAsync()).Count;
+        var stored = (await Host.StoredAsync(services.PublisherDatabase)).Count;
         var events = services.Events.Count;
 
         await Assert.ThrowsAsync<ArgumentNullException>(() => Sender.CreateHolidayCalendarPlaceholderAndPublish(null));
         await Assert.ThrowsAsync<ArgumentNullException>(() => Sender.UpdateHolidayCalendarPlaceholderAndPublish(null));
 
         await Task.Delay(500);
-        Assert.Equal(stored, (await Host.Stored(services.PublisherDatabase).Find(FilterDefinition<BsonDocument>.Empty).ToListAsync()).Count);
+        Assert.Equal(stored, (await Host.StoredAsync(services.PublisherDatabase)).Count);
         Assert.Equal(events, services.Events.Count);
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
-using MongoDB.Bson;
-using MongoDB.Driver;
 using Volo.Abp.MultiTenancy;
 using Xunit;
 using ZENVELIX.Common.Placeholders.HolidayCalendar.Application.Contracts.HolidayCalendars;
@@ -26,7 +24,7 @@ public class StorageTests
 
         Assert.NotEqual(Guid.Empty, stored.Id);
         Assert.NotEqual(input.Id, stored.Id);
-        var document = await Host.Stored(_database).Find(new BsonDocument("_id", new BsonBinaryData(stored.Id, GuidRepresentation.Standard))).SingleAsync();
+        var document = Assert.Single(await Host.StoredAsync(_database), d => d["_id"].AsGuid == stored.Id);
         Assert.Equal("Plain", document["Title"]["en"]["Name"].AsString);
         Assert.False(document.Contains("TenantId"));
         Assert.False(document.Contains("YearlyHolidays"));
@@ -83,7 +81,7 @@ public class StorageTests
 
         await appService.UpdateAsync(stored);
 
-        var document = await Host.Stored(_database).Find(FilterDefinition<BsonDocument>.Empty).SingleAsync();
+        var document = Assert.Single(await Host.StoredAsync(_database));
         Assert.Equal("After", document["Title"]["en"]["Name"].AsString);
         Assert.Equal(5, document["TotalOptionalHolidaysAllowed"].AsInt32);
         Assert.DoesNotContain(document.Names, n => n.StartsWith('@'));
