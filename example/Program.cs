@@ -23,27 +23,30 @@ using ZENVELIX.Common.Placeholders.HolidayCalendar.Application.Messaging.Shared;
 
 var settings = new ConfigurationBuilder().AddJsonFile(Path.Combine(AppContext.BaseDirectory, "appsettings.json")).Build();
 var rabbitMqHost = settings["RabbitMqHost"];
+var template = JsonSerializer.Deserialize<HolidayCalendarPlaceholderDto>(File.ReadAllText(args[0]));
+HolidayCalendarPlaceholderDto stored = null;
 var created = new TaskCompletionSource<HolidayCalendarPlaceholderDto>();
 var updated = new TaskCompletionSource<HolidayCalendarPlaceholderDto>();
 
 var subscriber = await Start(settings.GetConnectionString("Subscriber"), context =>
 {
     context.RegisterHolidayCalendarPlaceholderConsumerBus(rabbitMqHost, "example-subscriber-create", "example-subscriber-update");
-    // The host's default bus is the local bus on which the consumers raise their events.
+    // The host's default bus is the local bus on which the consumers raise their events. The durable
+    // queues also hold what other senders on the same exchanges (such as the tests) sent meanwhile:
+    // those events are printed too, but the example waits for its own template's.
     context.Services.AddMassTransit(x => x.UsingInMemory((_, cfg) => cfg.ReceiveEndpoint("example-local-events", e =>
     {
-        e.Handler<HolidayCalendarPlaceholderCreateSubscribedEvent>(c => Received(created, c.Message.GetType().Name, c.Message.HolidayCalendarPlaceholder));
-        e.Handler<HolidayCalendarPlaceholderUpdateSubscribedEvent>(c => Received(updated, c.Message.GetType().Name, c.Message.HolidayCalendarPlaceholder));
+        e.Handler<HolidayCalendarPlaceholderCreateSubscribedEvent>(c => Received(created, Titles(c.Message.HolidayCalendarPlaceholder) == Titles(template), c.Message.GetType().Name, c.Message.HolidayCalendarPlaceholder));
+        e.Handler<HolidayCalendarPlaceholderUpdateSubscribedEvent>(c => Received(updated, c.Message.HolidayCalendarPlaceholder.Id == stored?.Id, c.Message.GetType().Name, c.Message.HolidayCalendarPlaceholder));
     })));
 });
 var publisher = await Start(settings.GetConnectionString("Publisher"), context => context.RegisterHolidayCalendarPlaceholderPublisherBus(rabbitMqHost));
 
-var template = JsonSerializer.Deserialize<HolidayCalendarPlaceholderDto>(File.ReadAllText(args[0]));
 var sender = publisher.ServiceProvider.GetRequiredService<IHolidayCalendarPlaceholderPublisherAppService>();
 await sender.CreateHolidayCalendarPlaceholderAndPublish(template);
 
 // The created event carries the sender's stored template, with the sender's id.
-var stored = await created.Task.WaitAsync(TimeSpan.FromSeconds(30));
+stored = await created.Task.WaitAsync(TimeSpan.FromSeconds(30));
 foreach (var title in stored.Title.Values)
 {
     title.Name += " (changed)";
@@ -81,10 +84,13 @@ static async Task<IAbpApplicationWithInternalServiceProvider> Start(string conne
 
 static string Titles(HolidayCalendarPlaceholderDto template) => string.Join(", ", template.Title.Select(t => $"{t.Key}: {t.Value.Name}"));
 
-static Task Received(TaskCompletionSource<HolidayCalendarPlaceholderDto> received, string name, HolidayCalendarPlaceholderDto template)
+static Task Received(TaskCompletionSource<HolidayCalendarPlaceholderDto> received, bool awaited, string name, HolidayCalendarPlaceholderDto template)
 {
     Console.WriteLine($"Local event {name}: {Titles(template)}");
-    received.TrySetResult(template);
+    if (awaited)
+    {
+        received.TrySetResult(template);
+    }
     return Task.CompletedTask;
 }
 
