@@ -88,9 +88,6 @@ async Task Serve(TcpClient client)
             }
         }
     }
-    catch (EndOfStreamException)
-    {
-    }
     catch (IOException)
     {
     }
