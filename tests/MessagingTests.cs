@@ -34,6 +34,13 @@ public class Services : IAsyncLifetime
             })));
         });
         await Subscriber.ServiceProvider.GetRequiredService<IBusDepot>().Start(CancellationToken.None);
+        int seen; // what earlier senders left on the durable queues arrives first: wait until it stops
+        do
+        {
+            seen = Events.Count;
+            await Task.Delay(1000);
+        }
+        while (seen != Events.Count);
         Publisher = await Host.StartAsync(PublisherDatabase, context => context.RegisterHolidayCalendarPlaceholderPublisherBus("rabbitmq://127.0.0.1:5672"));
         await Publisher.ServiceProvider.GetRequiredService<IBusDepot>().Start(CancellationToken.None);
     }
