@@ -100,18 +100,15 @@ namespace ZENVELIX.Common.Placeholders.HolidayCalendar.Application.Messaging.Sha
                         // keeps them on disk instead of in memory.
                         ep.Durable = true; //specify the queue as durable!
                         ep.Lazy = true; //specify the queue as lazy!
-                        // The consumer is resolved once from the container, and that single
-                        // instance handles every message on this endpoint.
-                        var service = context.GetService<TCreateConsumer>();
-                        ep.Instance(service); //register an instance
+                        // Each message gets its own consumer, resolved from a new scope.
+                        ep.ConfigureConsumer<TCreateConsumer>(context);
                     });
 
                     busCfg.ReceiveEndpoint(updateEndpoint, ep =>
                     {
                         ep.Durable = true; //specify the queue as durable!
                         ep.Lazy = true; //specify the queue as lazy!
-                        var service = context.GetService<TUpdateConsumer>();
-                        ep.Instance(service); //register an instance
+                        ep.ConfigureConsumer<TUpdateConsumer>(context);
                     });
                 });
             });
