@@ -13,7 +13,7 @@ namespace ZENVELIX.Common.Placeholders.HolidayCalendar.Application.Contracts
     typeof(Volo.Abp.Application.AbpDddApplicationContractsModule),
     typeof(AbpAuthorizationModule)
     )]
-    public class HolidayCalendarPlaceholderLibApplicationContractsModule : Volo.Abp.Modularity.AbpModule
+    public class HolidayCalendarPlaceholderLibApplicationContractsModule : AbpModule
 
     {
     }

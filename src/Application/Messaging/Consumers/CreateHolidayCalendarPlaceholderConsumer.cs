@@ -32,7 +32,7 @@ namespace ZENVELIX.Common.Placeholders.HolidayCalendar.Application.Messaging.Con
             await _localBus.Publish(new HolidayCalendarPlaceholderCreateSubscribedEvent()
             {
                 HolidayCalendarPlaceholder = dto
-            }); ;
+            });
         }
     }
 }
