@@ -1,6 +1,5 @@
 using MassTransit;
 using MassTransit.Transports.Fabric;
-using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp;
 using Volo.Abp.Modularity;
 using ZENVELIX.Common.Placeholders.HolidayCalendar.Application.Contracts.Messaging;
